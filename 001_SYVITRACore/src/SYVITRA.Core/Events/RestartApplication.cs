@@ -1,0 +1,8 @@
+using Prism.Events;
+
+namespace SYVITRA.Core.Events
+{
+    public class RestartApplication : PubSubEvent
+    {
+    }
+}

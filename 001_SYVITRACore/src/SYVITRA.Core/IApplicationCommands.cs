@@ -1,0 +1,11 @@
+using Prism.Commands;
+
+namespace SYVITRA.Core
+{
+    public interface IApplicationCommands
+    {
+        CompositeCommand DefaultCommand { get; }
+
+        CompositeCommand ApplyCommand { get; }
+    }
+}

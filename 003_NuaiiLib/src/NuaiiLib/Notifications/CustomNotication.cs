@@ -1,0 +1,8 @@
+using Prism.Interactivity.InteractionRequest;
+
+namespace NuaiiLib.Notifictions
+{
+    public class CustomNotification : Confirmation, ICustomNotification
+    {
+    }
+}
