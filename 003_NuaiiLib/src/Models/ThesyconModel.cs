@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 
 using NuaiiLib.Hardware.Thesycon;
-using NuaiiLib.Utilities;
 
 namespace NuaiiLib.Models
 {

@@ -1,8 +1,4 @@
 using MyNetLibrary.View.CustomControl;
-using MyNetLibrary.WPFUtility;
-using NuaiiCore.APIClass;
-using NuaiiLib.Control;
-using NuaiiLib.Model;
 using NuaiiLib.ViewModels;
 using System.Reflection.Emit;
 using System.Timers;

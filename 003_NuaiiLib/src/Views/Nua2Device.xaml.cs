@@ -1,5 +1,3 @@
-using MyNetLibrary.WPFUtility;
-using NuaiiLib.Control;
 using NuaiiLib.ViewModels;
 using System.Windows;
 using System.Windows.Automation;

@@ -1,6 +1,3 @@
-using MyNetLibrary.WPFUtility;
-using NuaiiCore.APIClass;
-using NuaiiLib.Control;
 using NuaiiLib.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using MyNetLibrary.Common;
 using SYVITRA.Core;
 using NuaiiLib.Models;
 using NuaiiLib.Properties;

@@ -1,4 +1,3 @@
-using MyNetLibrary;
 using NAudio.CoreAudioApi;
 using NAudio.CoreAudioApi.Interfaces;
 using System;

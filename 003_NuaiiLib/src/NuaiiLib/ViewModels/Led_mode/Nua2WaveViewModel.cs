@@ -6,7 +6,6 @@ using Prism.Events;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Mvvm;
 using Prism.Regions;
-using Prism.Services.Dialogs;
 
 namespace NuaiiLib.ViewModels.Led_mode
 {

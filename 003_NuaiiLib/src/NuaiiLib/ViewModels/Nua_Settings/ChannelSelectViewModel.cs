@@ -1,5 +1,4 @@
 using System;
-using NuaiiLib.Request;
 using Prism.Commands;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Mvvm;

@@ -1,4 +1,3 @@
-using MyNetLibrary.Tool;
 using System;
 using System.Windows.Controls;
 using System.Windows.Shapes;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using NAudio.Wave;
 
 
-using MyNetLibrary.View.Methods;
 
 namespace NuaiiLib.Views.Nahimic
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using NAudio.Wave;
 
-using MyNetLibrary.View.Methods;
 
 namespace NuaiiLib.Views.Nahimic
 {

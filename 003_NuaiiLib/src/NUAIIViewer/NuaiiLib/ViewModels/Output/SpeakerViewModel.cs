@@ -4,7 +4,6 @@ using Prism.Mvvm;
 using Prism.Regions;
 using SYVITRA.Core;
 using NuaiiLib.Models;
-using NuaiiLib.Resources;
 using System;
 using System.Windows.Threading;
 

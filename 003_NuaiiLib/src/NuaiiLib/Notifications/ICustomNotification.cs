@@ -1,0 +1,8 @@
+using Prism.Interactivity.InteractionRequest;
+
+namespace NuaiiLib.Notifictions
+{
+    public interface ICustomNotification : IConfirmation
+    {
+    }
+}
