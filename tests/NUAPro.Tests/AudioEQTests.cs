@@ -77,6 +77,26 @@ namespace NUAPro.Tests
         }
 
         [Fact]
+        public void AGroupTakesFiveProfiles()
+        {
+            Nua2AudioEQViewModel audioEQ = ShownAudioEQ();
+            audioEQ.NavigateCommand.Execute("1");
+
+            for (int i = 1; i <= 5; i++)
+            {
+                Assert.True(audioEQ.IsAddProFileIcon);
+                audioEQ.EditEQAppName = "Profile" + i;
+                audioEQ.CmdSaveProFile.Execute(null);
+            }
+
+            Assert.False(audioEQ.IsAddProFileIcon);
+            Assert.Equal(5, audioEQ.IndexName.Count);
+            audioEQ.NavigateCommand.Execute("4");
+            audioEQ.NavigateCommand.Execute("1");
+            Assert.False(audioEQ.IsAddProFileIcon);
+        }
+
+        [Fact]
         public void ApplySavesTheNamedProfileOnlyWhenItHasAName()
         {
             Nua2AudioEQViewModel audioEQ = ShownAudioEQ();
