@@ -97,6 +97,40 @@ namespace NUAPro.Tests
         }
 
         [Fact]
+        public void AGroupsSavedProfileIsSelectedAgain()
+        {
+            Nua2AudioEQViewModel audioEQ = ShownAudioEQ();
+            // The bound ListView selects nothing when its list is replaced.
+            audioEQ.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(audioEQ.IndexName))
+                    audioEQ.SelectIndex = -1;
+            };
+            audioEQ.NavigateCommand.Execute("2");
+            foreach (string name in new[] { "Music", "Voice" })
+            {
+                audioEQ.EditEQAppName = name;
+                audioEQ.CmdSaveProFile.Execute(null);
+            }
+            audioEQ.Eq125Hz = 3;
+
+            audioEQ.NavigateCommand.Execute("1");
+            audioEQ.NavigateCommand.Execute("2");
+            Assert.Equal(1, audioEQ.SelectIndex);
+            Assert.Equal(3, audioEQ.Eq125Hz);
+
+            Settings.Default.Reload();
+            Nua2AudioEQViewModel restarted = ShownAudioEQ();
+            Assert.Equal(2, restarted.Group);
+            Assert.Equal(1, restarted.SelectIndex);
+            Assert.Equal(3, restarted.Eq125Hz);
+            restarted.Eq2KHz = -2;
+            Settings.Default.Reload();
+            Assert.Equal(-2, Settings.Default.EQ_mode.Items[2].Items[1]._2KHz);
+            Assert.Equal(0, Settings.Default.EQ_mode.Items[2].Items[0]._2KHz);
+        }
+
+        [Fact]
         public void ApplySavesTheNamedProfileOnlyWhenItHasAName()
         {
             Nua2AudioEQViewModel audioEQ = ShownAudioEQ();

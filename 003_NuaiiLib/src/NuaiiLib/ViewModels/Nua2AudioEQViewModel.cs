@@ -359,6 +359,7 @@ namespace NuaiiLib.ViewModels
 
                 EQ_modeProfile = Settings.Default.EQ_mode;
                 _eqGroupProfile = EQ_modeProfile.Items[_group];
+                int indexApp = _eqGroupProfile.indexApp;
                 Settings.Default.EQGroup = _group;
                 Settings.Default.EQIndex = _eqGroupProfile.indexApp;
                 Settings.Default.Save();
@@ -377,6 +378,7 @@ namespace NuaiiLib.ViewModels
 
                 if(_group > 0)
                 {
+                    SelectIndex = indexApp;
                     if(_eqGroupProfile.Items.Count > 4)
                     {
                         IsAddProFileIcon = false;
