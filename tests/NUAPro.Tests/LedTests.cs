@@ -2,18 +2,20 @@ using NuaiiLib.Models;
 using NuaiiLib.Properties;
 using NuaiiLib.ViewModels;
 using Prism.Regions;
+using SYVITRA.Core;
 using Xunit;
 
 namespace NUAPro.Tests
 {
     public class LedTests : SettingsTest
     {
+        private readonly ApplicationCommands _commands = new ApplicationCommands();
         private readonly RecordingRegionManager _regions = new RecordingRegionManager();
 
         [Fact]
         public void FirstStartCreatesTheLedProfile()
         {
-            new Nua2LEDViewModel(_regions);
+            new Nua2LEDViewModel(_commands, _regions);
 
             Settings.Default.Reload();
             LedProfile saved = Settings.Default.LED_mode;
@@ -25,7 +27,7 @@ namespace NUAPro.Tests
         [Fact]
         public void AChoiceShowsThatModeForItsZoneAndIsKept()
         {
-            Nua2LEDViewModel led = new Nua2LEDViewModel(_regions);
+            Nua2LEDViewModel led = new Nua2LEDViewModel(_commands, _regions);
             led.IsLEDLink = false;
 
             led.Bar1Mode = led.LedModes.IndexOf("Pulse");
@@ -40,7 +42,7 @@ namespace NUAPro.Tests
         [Fact]
         public void WhileLinkedOneModeDrivesAllThreeZones()
         {
-            Nua2LEDViewModel led = new Nua2LEDViewModel(_regions);
+            Nua2LEDViewModel led = new Nua2LEDViewModel(_commands, _regions);
 
             led.Bar2Mode = led.LedModes.IndexOf("Star");
 
@@ -55,12 +57,34 @@ namespace NUAPro.Tests
         {
             Settings.Default.LED_Link = false;
             Settings.Default.LED_Logo = 1;
-            Nua2LEDViewModel led = new Nua2LEDViewModel(_regions);
+            Nua2LEDViewModel led = new Nua2LEDViewModel(_commands, _regions);
 
             led.OnNavigatedTo(new NavigationContext(null));
 
             Assert.Equal("LED_Mode_Region/Nua2StaticOn", _regions.Requests[0]);
             Assert.Equal(1, _regions.Parameters[0]["LedZone"]);
+        }
+
+        [Fact]
+        public void AZonesListShowsItsPageAndTheGlobalDefaultResetsIt()
+        {
+            Settings.Default.LED_Link = false;
+            Settings.Default.LED_Bar2 = 3;
+            Nua2LEDViewModel led = new Nua2LEDViewModel(_commands, _regions);
+            led.OnNavigatedTo(new NavigationContext(null));
+
+            led.ShowZone(3);
+            _commands.DefaultCommand.Execute(null);
+
+            Assert.Equal("LED_Mode_Region/Nua2Breathing", _regions.Requests[1]);
+            Assert.Equal(3, _regions.Parameters[1]["LedZone"]);
+            Assert.Equal("LED_Mode_Region/Nua2Breathing", _regions.Requests[2]);
+            Assert.Equal(3, _regions.Parameters[2]["LedZone"]);
+            Assert.Equal(true, _regions.Parameters[2]["Default"]);
+
+            led.OnNavigatedFrom(new NavigationContext(null));
+            _commands.DefaultCommand.Execute(null);
+            Assert.Equal(3, _regions.Requests.Count);
         }
     }
 }

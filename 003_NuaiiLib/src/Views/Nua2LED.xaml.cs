@@ -1,4 +1,5 @@
 using NuaiiLib.ViewModels;
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -14,5 +15,10 @@ namespace NuaiiLib.Views
             InitializeComponent();
         }
 
+        private void ZoneCombox_DropDownOpened(object sender, EventArgs e)
+        {
+            //開啟區域的模式清單時，顯示該區域目前模式的頁面
+            ((Nua2LEDViewModel)DataContext).ShowZone(Convert.ToInt32(((FrameworkElement)sender).Tag));
+        }
     }
 }

@@ -1,14 +1,18 @@
 using System.Collections.Generic;
 using NuaiiLib.Models;
 using NuaiiLib.Properties;
+using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Regions;
+using SYVITRA.Core;
 
 namespace NuaiiLib.ViewModels
 {
     public class Nua2LEDViewModel : BindableBase, INavigationAware
     {
         private readonly IRegionManager _regionManager;
+        private readonly IApplicationCommands _applicationCommands;
+        private bool _isNua2LED;
 
         #region LED Zone
         // Zones as the LED mode view models index them: 0 all linked, 1 logo, 2 bar 1, 3 bar 2.
@@ -17,6 +21,7 @@ namespace NuaiiLib.ViewModels
         private const int _zoneBar1 = 2;
         private const int _zoneBar2 = 3;
         private const int _modeSlots = 18;
+        private int _shownZone = _zoneLogo;
 
         /// <summary>
         /// The LED modes: each is the view Nua2 + name in LED_Mode_Region.
@@ -73,9 +78,13 @@ namespace NuaiiLib.ViewModels
         }
         #endregion
 
-        public Nua2LEDViewModel(IRegionManager regionManager)
+        public Nua2LEDViewModel(IApplicationCommands applicationCommands, IRegionManager regionManager)
         {
             _regionManager = regionManager;
+            _applicationCommands = applicationCommands;
+
+            DefaultCommand = new DelegateCommand(Default);
+            _applicationCommands.DefaultCommand.RegisterCommand(DefaultCommand);
 
             if (Settings.Default.LED_mode == null)
             {
@@ -117,9 +126,35 @@ namespace NuaiiLib.ViewModels
             Settings.Default.LED_Bar2 = _bar2Mode;
             Settings.Default.Save();
 
-            NavigationParameters navigationParameters = new NavigationParameters();
-            navigationParameters.Add("LedZone", zone);
+            ShowZone(zone);
+        }
+
+        /// <summary>
+        /// Shows the page of the zone's current mode (of all three zones while linked).
+        /// </summary>
+        public void ShowZone(int zone)
+        {
+            _shownZone = _isLEDLink ? _zoneLinked : zone;
+            ShowMode(new NavigationParameters());
+        }
+
+        private void ShowMode(NavigationParameters navigationParameters)
+        {
+            int mode = _shownZone == _zoneBar1 ? _bar1Mode : _shownZone == _zoneBar2 ? _bar2Mode : _logoMode;
+            navigationParameters.Add("LedZone", _shownZone);
             _regionManager.RequestNavigate("LED_Mode_Region", "Nua2" + LedModes[mode], navigationParameters);
+        }
+
+        public DelegateCommand DefaultCommand { get; private set; }
+        private void Default()
+        {
+            if (_isNua2LED)
+            {
+                // Default Setting
+                NavigationParameters navigationParameters = new NavigationParameters();
+                navigationParameters.Add("Default", true);
+                ShowMode(navigationParameters);
+            }
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)
@@ -129,10 +164,12 @@ namespace NuaiiLib.ViewModels
 
         public void OnNavigatedFrom(NavigationContext navigationContext)
         {
+            _isNua2LED = false;
         }
 
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
+            _isNua2LED = true;
             SelectMode(_zoneLogo, _logoMode);
         }
     }
