@@ -115,7 +115,6 @@ namespace NuaiiLib.ViewModels
         {
             if (_isLEDLink)
             {
-                zone = _zoneLinked;
                 _logoMode = _bar1Mode = _bar2Mode = mode;
                 RaisePropertyChanged("LogoMode");
                 RaisePropertyChanged("Bar1Mode");
