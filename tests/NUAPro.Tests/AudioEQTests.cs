@@ -48,6 +48,12 @@ namespace NUAPro.Tests
             EQAppSetting saved = Settings.Default.EQ_mode.Items[0].Items[0];
             Assert.Equal(-3, saved._1KHz);
             Assert.Equal(4, saved._16KHz);
+
+            // A group with no profile takes the move and has nothing to keep it in.
+            audioEQ.NavigateCommand.Execute("3");
+            audioEQ.Eq31Hz = 2;
+            Assert.Equal(2, audioEQ.Eq31Hz);
+            Assert.Empty(Settings.Default.EQ_mode.Items[3].Items);
         }
 
         [Fact]

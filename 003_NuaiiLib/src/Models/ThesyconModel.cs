@@ -324,8 +324,8 @@ namespace NuaiiLib.Models
                 {
                     IsHeadphoneEnable = false;
                 }
-                HeadphoneVolumeL = 100u - (_usbCommand[21] * 2u);
-                HeadphoneVolumeR = 100u - (_usbCommand[23] * 2u);
+                HeadphoneVolumeL = _usbCommand[21] == 0x3F ? 0u : 100u - (_usbCommand[21] * 2u);
+                HeadphoneVolumeR = _usbCommand[23] == 0x3F ? 0u : 100u - (_usbCommand[23] * 2u);
 
                 //get mic volume
                 switch (_usbCommand[13])

@@ -682,7 +682,7 @@ namespace NuaiiLib.ViewModels
                 _eqGroupProfile.Items[0] = _eqProFile;
                 EQ_modeProfile.Items[0] = _eqGroupProfile;
             }
-            else
+            else if (SelectIndex >= 0)
             {
                 _eqGroupProfile.Items[SelectIndex] = _eqProFile;
                 EQ_modeProfile.Items[Group] = _eqGroupProfile;

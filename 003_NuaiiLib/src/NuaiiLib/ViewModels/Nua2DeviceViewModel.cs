@@ -143,6 +143,7 @@ namespace NuaiiLib.ViewModels
             if (nahimicAPOModel.SmartVolumeState)
             {
                 isNahimicCompressor = true;
+                nahimicCompressorFilter = nahimicAPOModel.SmartVolumePreset;
             }
             else
             {
@@ -1290,6 +1291,7 @@ namespace NuaiiLib.ViewModels
                         break;
                 }
 
+                _audiodevice.AudioSampleRateIndex = value;
             }
         }
 

@@ -166,7 +166,7 @@ namespace NuaiiLib.ViewModels
             {
                 ulong micro_secs = (ASIOInputLatency * 1000000ul) / ASIOSampleRate;
                 decimal frac_part = DivAndRound(micro_secs % 1000, 10);
-                _asioInput = ASIOInputLatency.ToString() + " samples ( " + ((uint)(micro_secs / 1000)).ToString() + "." + ((uint)(frac_part)).ToString() + " ms )";
+                _asioInput = ASIOInputLatency.ToString() + " samples ( " + ((uint)(micro_secs / 1000 + frac_part / 100)).ToString() + "." + ((uint)(frac_part % 100)).ToString("00") + " ms )";
                 return _asioInput;
             }
             set
@@ -189,7 +189,7 @@ namespace NuaiiLib.ViewModels
             {
                 ulong micro_secs = (ASIOOutputLatency * 1000000ul) / ASIOSampleRate;
                 decimal frac_part = DivAndRound(micro_secs % 1000, 10);
-                _asioOutput = ASIOOutputLatency.ToString() + " samples ( " + ((uint)(micro_secs / 1000)).ToString() + "." + ((uint)(frac_part)).ToString() + " ms )";
+                _asioOutput = ASIOOutputLatency.ToString() + " samples ( " + ((uint)(micro_secs / 1000 + frac_part / 100)).ToString() + "." + ((uint)(frac_part % 100)).ToString("00") + " ms )";
                 return _asioOutput;
             }
             set

@@ -106,7 +106,7 @@ namespace NuaiiLib.ViewModels.Output
         }
 
 
-        private uint hpLVolume = 38;
+        private uint hpLVolume = Settings.Default.HPVol_L;
 
         public uint HPLVolume
         {
@@ -127,7 +127,7 @@ namespace NuaiiLib.ViewModels.Output
             }
         }
 
-        private uint hpRVolume = 38;
+        private uint hpRVolume = Settings.Default.HPVol_R;
 
         public uint HPRVolume
         {
