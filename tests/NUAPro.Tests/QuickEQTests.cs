@@ -22,13 +22,13 @@ namespace NUAPro.Tests
             quickEQ.IsNahimicTrebleBoostState = true;
             quickEQ.IsNahimicvoiceClarityState = true;
             Assert.True(_engine.BassBoostState && _engine.TrebleBoostState && _engine.VoiceClarityState);
-            Assert.Equal(new[] { "ON", "ON", "ON" }, new[] { quickEQ.BassBoostOnOff, quickEQ.TrebleBoostOnOff, quickEQ.ClatityOnOff });
+            Assert.Equal(new[] { "ON", "ON", "ON" }, new[] { quickEQ.BassBoostOnOff, quickEQ.TrebleBoostOnOff, quickEQ.ClarityOnOff });
 
             quickEQ.IsNahimicbassBoostState = false;
             quickEQ.IsNahimicTrebleBoostState = false;
             quickEQ.IsNahimicvoiceClarityState = false;
             Assert.False(_engine.BassBoostState || _engine.TrebleBoostState || _engine.VoiceClarityState);
-            Assert.Equal(new[] { "OFF", "OFF", "OFF" }, new[] { quickEQ.BassBoostOnOff, quickEQ.TrebleBoostOnOff, quickEQ.ClatityOnOff });
+            Assert.Equal(new[] { "OFF", "OFF", "OFF" }, new[] { quickEQ.BassBoostOnOff, quickEQ.TrebleBoostOnOff, quickEQ.ClarityOnOff });
         }
 
         [Fact]

@@ -658,13 +658,13 @@ namespace NuaiiLib.Models
             }
         }
 
-        private bool isSpdifDefEvice = true;
+        private bool isSpdifDefDevice = true;
         public bool IsSpdifDefDevice
         {
-            get { return isSpdifDefEvice; }
+            get { return isSpdifDefDevice; }
             set
             {
-                isSpdifDefEvice = value;
+                isSpdifDefDevice = value;
             }
         }
 
@@ -739,7 +739,7 @@ namespace NuaiiLib.Models
                     {
                         if (System.Windows.Forms.MessageBox.Show("Proceed to update NU audio card firmware, please close all audio applications.", "NU Audio 7.1", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                         {
-                            gApi.Relase();
+                            gApi.Release();
                             ShellExecute(IntPtr.Zero, new StringBuilder("Open"), new StringBuilder("Nua2FW.exe"), new StringBuilder(""), new StringBuilder(""), 1);
                             Application.Current.Shutdown();
                         }

@@ -56,7 +56,7 @@ namespace NuaiiLib.Models
             }
         }
 
-        public void Relase()
+        public void Release()
         {
             if (gApi != null)
             {

@@ -1,6 +1,6 @@
 using Prism.Interactivity.InteractionRequest;
 
-namespace NuaiiLib.Notifictions
+namespace NuaiiLib.Notifications
 {
     public interface ICustomNotification : IConfirmation
     {

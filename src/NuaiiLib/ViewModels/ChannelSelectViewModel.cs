@@ -4,7 +4,7 @@ using Prism.Interactivity.InteractionRequest;
 using Prism.Mvvm;
 using NuaiiLib.Properties;
 using NuaiiLib.Models;
-using NuaiiLib.Notifictions;
+using NuaiiLib.Notifications;
 
 namespace NuaiiLib.ViewModels
 {
@@ -36,7 +36,7 @@ namespace NuaiiLib.ViewModels
             {
                 if (_audiodevice.IsNUA2_71ch_Ext)
                 {
-                    this.ChennelSettingInfo = "Disabling Hi-Res Mode will enable multi-channel mode, and allow you to set up to a 32-bit, 192kHz sample rate.";
+                    this.ChannelSettingInfo = "Disabling Hi-Res Mode will enable multi-channel mode, and allow you to set up to a 32-bit, 192kHz sample rate.";
 
                 }
 
@@ -45,7 +45,7 @@ namespace NuaiiLib.ViewModels
             {
                 if (_audiodevice.IsNUA2_71ch_Ext)
                 {
-                    this.ChennelSettingInfo = "Enabling Hi-Res Mode will disable multi-channel mode, and allow you to set up to a 32-bit, 384kHz sample rate.";
+                    this.ChannelSettingInfo = "Enabling Hi-Res Mode will disable multi-channel mode, and allow you to set up to a 32-bit, 384kHz sample rate.";
 
                 }
 
@@ -84,12 +84,12 @@ namespace NuaiiLib.ViewModels
             }
         }
 
-        private string _chennelSettingInfo = "";
+        private string _channelSettingInfo = "";
 
-        public string ChennelSettingInfo
+        public string ChannelSettingInfo
         {
-            get { return _chennelSettingInfo; }
-            set {  SetProperty(ref _chennelSettingInfo , value); }
+            get { return _channelSettingInfo; }
+            set {  SetProperty(ref _channelSettingInfo , value); }
         }
 
     }

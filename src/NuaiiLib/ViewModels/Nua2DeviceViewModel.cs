@@ -1,5 +1,5 @@
 using NuaiiLib.Models;
-using NuaiiLib.Notifictions;
+using NuaiiLib.Notifications;
 using SYVITRA.Core;
 using SYVITRA.Core.Events;
 using Prism.Commands;
@@ -272,15 +272,15 @@ namespace NuaiiLib.ViewModels
                 SetProperty(ref _isNahimicCapture, value);
                 if (value == false)
                 {
-                    _deforeNahimicVolumeInfo = IsNahimicCapNoise;
-                    _deforeNahimicNoiseInfo = IsNahimicCapVolume;
+                    _beforeSetCapNoise = IsNahimicCapNoise;
+                    _beforeSetCapVolume = IsNahimicCapVolume;
                     IsNahimicCapNoise = false;
                     IsNahimicCapVolume = false;
                 }
                 else
                 {
-                    IsNahimicCapNoise = _deforeNahimicVolumeInfo;
-                    IsNahimicCapVolume = _deforeNahimicNoiseInfo;
+                    IsNahimicCapNoise = _beforeSetCapNoise;
+                    IsNahimicCapVolume = _beforeSetCapVolume;
                 }
             }
         }
@@ -288,8 +288,8 @@ namespace NuaiiLib.ViewModels
         private bool _beforeSetSurround = false;
         private bool _beforeSetCompressor = false;
         private bool _beforeSetReverb = false;
-        private bool _deforeNahimicVolumeInfo = false;
-        private bool _deforeNahimicNoiseInfo = false;
+        private bool _beforeSetCapNoise = false;
+        private bool _beforeSetCapVolume = false;
 
         private bool isNahimicSurround;
         public bool IsNahimicSurround
@@ -1420,11 +1420,11 @@ namespace NuaiiLib.ViewModels
                 System.Threading.Thread.Sleep(5000);
                 nahimicAPOModel.RenderGlobalState = true;
                 nahimicAPOModel.CaptureGlobalState = true;
-                int tsmpIndex = 0;
+                int sampleRateIndex = 0;
                 if (Is71ch)
                 {
-                    tsmpIndex = sampleRateIndex71;
-                    if (tsmpIndex == 6)
+                    sampleRateIndex = sampleRateIndex71;
+                    if (sampleRateIndex == 6)
                     {
                         SampleRateIndex71 = 7;
                     }
@@ -1432,12 +1432,12 @@ namespace NuaiiLib.ViewModels
                     {
                         SampleRateIndex71 = 6;
                     }
-                    SampleRateIndex71 = tsmpIndex;
+                    SampleRateIndex71 = sampleRateIndex;
                 }
                 if (Is2ch)
                 {
-                    tsmpIndex = sampleRateIndex2CH;
-                    if (tsmpIndex == 8)
+                    sampleRateIndex = sampleRateIndex2CH;
+                    if (sampleRateIndex == 8)
                     {
                         SampleRateIndex2CH = 9;
                     }
@@ -1445,7 +1445,7 @@ namespace NuaiiLib.ViewModels
                     {
                         SampleRateIndex2CH = 8;
                     }
-                    SampleRateIndex2CH = tsmpIndex;
+                    SampleRateIndex2CH = sampleRateIndex;
                 }
             }
             if (e.Mode == PowerModes.Suspend)

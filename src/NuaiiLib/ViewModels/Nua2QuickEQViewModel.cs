@@ -107,14 +107,14 @@ namespace NuaiiLib.ViewModels
 
         #region "Voice Clarity" Setting
         //  ON/OFF for  Voice Clarity
-        private string clatityOnOff = "OFF";
+        private string clarityOnOff = "OFF";
 
-        public string ClatityOnOff
+        public string ClarityOnOff
         {
-            get { return clatityOnOff; }
+            get { return clarityOnOff; }
             set
             {
-                SetProperty(ref clatityOnOff, value);
+                SetProperty(ref clarityOnOff, value);
             }
         }
 
@@ -129,11 +129,11 @@ namespace NuaiiLib.ViewModels
 
                 if (isnahimicvoiceClarityState)
                 {
-                    ClatityOnOff = "ON";
+                    ClarityOnOff = "ON";
                 }
                 else
                 {
-                    ClatityOnOff = "OFF";
+                    ClarityOnOff = "OFF";
                 }
 
             }
@@ -188,11 +188,11 @@ namespace NuaiiLib.ViewModels
 
             if (isnahimicvoiceClarityState)
             {
-                ClatityOnOff = "ON";
+                ClarityOnOff = "ON";
             }
             else
             {
-                ClatityOnOff = "OFF";
+                ClarityOnOff = "OFF";
             }
             #endregion
 

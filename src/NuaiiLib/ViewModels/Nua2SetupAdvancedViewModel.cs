@@ -352,7 +352,7 @@ namespace NuaiiLib.ViewModels
 
         private void Default()
         {
-            if (IsNua2SetupAdvan)
+            if (IsNua2SetupAdvanced)
             {
                 // Default
                 PCMModeLinein = 0;
@@ -369,14 +369,14 @@ namespace NuaiiLib.ViewModels
         {
             _timer.Stop();
 
-            IsNua2SetupAdvan = false;
+            IsNua2SetupAdvanced = false;
         }
 
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
             _timer.Start();
 
-            IsNua2SetupAdvan = true;
+            IsNua2SetupAdvanced = true;
 
             object oStr = (object)navigationContext.Parameters["Default"];
             if (oStr != null)
@@ -388,12 +388,12 @@ namespace NuaiiLib.ViewModels
                 }
             }
         }
-        private bool _isNua2SetupAdvan = false;
+        private bool _isNua2SetupAdvanced = false;
 
-        public bool IsNua2SetupAdvan
+        public bool IsNua2SetupAdvanced
         {
-            get { return _isNua2SetupAdvan; }
-            set { _isNua2SetupAdvan = value; }
+            get { return _isNua2SetupAdvanced; }
+            set { _isNua2SetupAdvanced = value; }
         }
     }
 }

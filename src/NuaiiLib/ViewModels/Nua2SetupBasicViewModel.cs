@@ -16,7 +16,7 @@ namespace NuaiiLib.ViewModels
 
         #region "FW, HW" Setting
         private string fwVersion = "v0.0";
-        public string FwVerson
+        public string FwVersion
         {
             get { return fwVersion; }
             set
@@ -50,7 +50,7 @@ namespace NuaiiLib.ViewModels
 
             _applicationCommands = applicationCommands;
 
-            FwVerson = "v" + (thesycon.FwVersion >> 8).ToString() + '.' + (thesycon.FwVersion & 0xFF).ToString();
+            FwVersion = "v" + (thesycon.FwVersion >> 8).ToString() + '.' + (thesycon.FwVersion & 0xFF).ToString();
 
 
 

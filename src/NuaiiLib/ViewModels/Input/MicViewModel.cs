@@ -158,11 +158,11 @@ namespace NuaiiLib.ViewModels.Input
             get { return _boostImage1; }
             set { SetProperty(ref _boostImage1, value); }
         }
-        private bool _boolstImage2 = true;
+        private bool _boostImage2 = true;
         public bool BoostImage2
         {
-            get { return _boolstImage2; }
-            set { SetProperty(ref _boolstImage2, value); }
+            get { return _boostImage2; }
+            set { SetProperty(ref _boostImage2, value); }
         }
         private bool _boostImage3 = true;
         public bool BoostImage3
