@@ -11,7 +11,7 @@ using System.Windows.Threading;
 
 namespace NuaiiLib.Models
 {
-    public class Nua2DeviceModel : NAudio.CoreAudioApi.Interfaces.IMMNotificationClient
+    public class Nua2DeviceModel : IMMNotificationClient
     {
         #region Declare
 
@@ -466,7 +466,7 @@ namespace NuaiiLib.Models
                 if (_lineinMasterVolume != value)
                 {
                     _lineinMasterVolume = value;
-                    _lineinMMDevice.AudioEndpointVolume.MasterVolumeLevelScalar = ((float)value) / 100;
+                    _lineinMMDevice.AudioEndpointVolume.MasterVolumeLevelScalar = value / 100;
                 }
             }
         }
@@ -776,8 +776,8 @@ namespace NuaiiLib.Models
                     Speaker_L_peak = (int)(_speakerMMDevice.AudioMeterInformation.PeakValues[0] * 100);
                     Speaker_R_peak = (int)(_speakerMMDevice.AudioMeterInformation.PeakValues[1] * 100);
 
-                    OnSpeaker_L_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_L_Peak_Args(Speaker_L_peak));
-                    OnSpeaker_R_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_R_Peak_Args(Speaker_R_peak));
+                    OnSpeaker_L_Peak_Changed(new Speaker_L_Peak_Args(Speaker_L_peak));
+                    OnSpeaker_R_Peak_Changed(new Speaker_R_Peak_Args(Speaker_R_peak));
 
                     switch(_speakerChannel_2_4_51_71)
                     {
@@ -803,12 +803,12 @@ namespace NuaiiLib.Models
 
                     if (_speakerChannel_2_4_51_71 > 2)
                     {
-                        OnSpeaker_2_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_2_Peak_Args(Speaker_2_peak));
-                        OnSpeaker_3_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_3_Peak_Args(Speaker_3_peak));
-                        OnSpeaker_4_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_4_Peak_Args(Speaker_4_peak));
-                        OnSpeaker_5_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_5_Peak_Args(Speaker_5_peak));
-                        OnSpeaker_6_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_6_Peak_Args(Speaker_6_peak));
-                        OnSpeaker_7_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Speaker_7_Peak_Args(Speaker_7_peak));
+                        OnSpeaker_2_Peak_Changed(new Speaker_2_Peak_Args(Speaker_2_peak));
+                        OnSpeaker_3_Peak_Changed(new Speaker_3_Peak_Args(Speaker_3_peak));
+                        OnSpeaker_4_Peak_Changed(new Speaker_4_Peak_Args(Speaker_4_peak));
+                        OnSpeaker_5_Peak_Changed(new Speaker_5_Peak_Args(Speaker_5_peak));
+                        OnSpeaker_6_Peak_Changed(new Speaker_6_Peak_Args(Speaker_6_peak));
+                        OnSpeaker_7_Peak_Changed(new Speaker_7_Peak_Args(Speaker_7_peak));
                     }
                 }
                 if (_spdifMMDevice != null)
@@ -816,21 +816,21 @@ namespace NuaiiLib.Models
                     Spdif_L_peak = (int)(_spdifMMDevice.AudioMeterInformation.PeakValues[0] * 100);
                     Spdif_R_peak = (int)(_spdifMMDevice.AudioMeterInformation.PeakValues[1] * 100);
 
-                    OnSpdif_L_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Spdif_L_Peak_Args(Spdif_L_peak));
-                    OnSpdif_R_Peak_Changed(new NuaiiLib.Models.Nua2DeviceModel.Spdif_R_Peak_Args(Spdif_R_peak));
+                    OnSpdif_L_Peak_Changed(new Spdif_L_Peak_Args(Spdif_L_peak));
+                    OnSpdif_R_Peak_Changed(new Spdif_R_Peak_Args(Spdif_R_peak));
                 }
                 if (_micMMDevice != null)
                 {
                     Mic_Peak = (int)(_micMMDevice.AudioMeterInformation.MasterPeakValue * 100);
-                    OnMIC_Peak_Update(new NuaiiLib.Models.Nua2DeviceModel.MIC_Peak_Args(Mic_Peak));
+                    OnMIC_Peak_Update(new MIC_Peak_Args(Mic_Peak));
                 }
                 if (_lineinMMDevice != null)
                 {
                     Linein_L_peak = (int)(_lineinMMDevice.AudioMeterInformation.PeakValues[0] * 100);
                     Linein_R_peak = (int)(_lineinMMDevice.AudioMeterInformation.PeakValues[1] * 100);
 
-                    OnLinein_L_Peak_Update(new NuaiiLib.Models.Nua2DeviceModel.Linein_L_Peak_Args(Linein_L_peak));
-                    OnLinein_R_Peak_Update(new NuaiiLib.Models.Nua2DeviceModel.Linein_R_Peak_Args(Linein_R_peak));
+                    OnLinein_L_Peak_Update(new Linein_L_Peak_Args(Linein_L_peak));
+                    OnLinein_R_Peak_Update(new Linein_R_Peak_Args(Linein_R_peak));
                 }
             }
             catch (System.Exception)

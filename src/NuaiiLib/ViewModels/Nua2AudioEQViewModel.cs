@@ -600,8 +600,7 @@ namespace NuaiiLib.ViewModels
         public DelegateCommand CmdSaveProFile { get; private set; }
         private void OnSaveProFile()
         {
-            EQAppSetting newpro = new EQAppSetting();
-            newpro = _eqProFile;
+            EQAppSetting newpro = _eqProFile;
             newpro.appname = EditEQAppName;
             _eqGroupProfile.Items.Add(newpro);
             _eqGroupProfile.indexApp = _eqGroupProfile.Items.Count - 1;

@@ -267,7 +267,7 @@ namespace NuaiiLib.ViewModels
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
             IsNua2QuickEQ = true;
-            object oStr = (object)navigationContext.Parameters["Default"];
+            object oStr = navigationContext.Parameters["Default"];
             if (oStr != null)
             {
                 bool bDefault = (bool)oStr;

@@ -378,7 +378,7 @@ namespace NuaiiLib.ViewModels
 
             IsNua2SetupAdvanced = true;
 
-            object oStr = (object)navigationContext.Parameters["Default"];
+            object oStr = navigationContext.Parameters["Default"];
             if (oStr != null)
             {
                 bool bDefault = (bool)oStr;

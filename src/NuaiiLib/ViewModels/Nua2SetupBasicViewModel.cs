@@ -76,7 +76,7 @@ namespace NuaiiLib.ViewModels
 
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
-            object oStr = (object)navigationContext.Parameters["Default"];
+            object oStr = navigationContext.Parameters["Default"];
             if (oStr != null)
             {
                 bool bDefault = (bool)oStr;

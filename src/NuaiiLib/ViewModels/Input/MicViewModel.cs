@@ -41,7 +41,7 @@ namespace NuaiiLib.ViewModels.Input
             set { SetProperty(ref _isMICMask, value); }
         }
 
-        private NuaiiLib.Models.Nua2DeviceModel _audiodevice = NuaiiLib.Models.Nua2DeviceModel.Instance;
+        private Nua2DeviceModel _audiodevice = Nua2DeviceModel.Instance;
         private Prism.Events.IEventAggregator _eanua2MIC;
         private ThesyconModel thesycon = ThesyconModel.Instance;
         public MicViewModel(Prism.Events.IEventAggregator ea)
@@ -86,7 +86,7 @@ namespace NuaiiLib.ViewModels.Input
             _eanua2MIC.GetEvent<MessageSentEvent>().Subscribe(MessageReceived);
         }
 
-        private void MyCoreAudio_MIC_Peak(object sender, NuaiiLib.Models.Nua2DeviceModel.MIC_Peak_Args e)
+        private void MyCoreAudio_MIC_Peak(object sender, Nua2DeviceModel.MIC_Peak_Args e)
         {
             Mic_Peak = e.Volume;
         }
@@ -99,7 +99,7 @@ namespace NuaiiLib.ViewModels.Input
             RaisePropertyChanged("IsMicMute");
         }
 
-        private void MyCoreAudio_MICVolumeUpdate(object sender, NuaiiLib.Models.Nua2DeviceModel.MICVolumeArgs e)
+        private void MyCoreAudio_MICVolumeUpdate(object sender, Nua2DeviceModel.MICVolumeArgs e)
         {
             MicVolumeUpdate();
         }

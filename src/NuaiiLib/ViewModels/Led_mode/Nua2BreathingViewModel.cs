@@ -15,7 +15,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         LedZone zoneMode = new LedZone();
         LEDModeProfile breathingMode;
 
-        int _ledSelectMode = 3;
+        int _ledSelectMode = (int)iLedMode.Breathing;
         int _selectZone = 0;
 
         SolidColorBrush color1;

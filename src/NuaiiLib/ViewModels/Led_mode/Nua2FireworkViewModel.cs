@@ -15,7 +15,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         LedProfile ledProfile = Properties.Settings.Default.LED_mode;
         LedZone zoneMode = new LedZone();
 
-        int _ledSelectMode = 11;
+        int _ledSelectMode = (int)iLedMode.Firework;
         int _selectZone = 0;
 
         SolidColorBrush color1;

@@ -14,7 +14,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         LedZone zoneMode = new LedZone();
         LEDModeProfile lightingMode;
 
-        int _ledSelectMode = 9;
+        int _ledSelectMode = (int)iLedMode.Lightning;
         int _selectZone = 0;
 
         SolidColorBrush color1;

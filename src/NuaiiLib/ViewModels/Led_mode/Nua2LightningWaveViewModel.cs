@@ -14,7 +14,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         LedZone zoneMode = new LedZone();
         LEDModeProfile lightningWaveMode;
 
-        int _ledSelectMode = 16;
+        int _ledSelectMode = (int)iLedMode.LightningWave;
         int _selectZone = 0;
 
         SolidColorBrush color1;

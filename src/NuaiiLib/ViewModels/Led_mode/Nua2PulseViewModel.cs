@@ -13,7 +13,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         private LedProfile ledProfile = NuaiiLib.Properties.Settings.Default.LED_mode;
         private LedZone zoneMode = new LedZone();
         private int _selectZone = 0;
-        private int _ledSelectMode = 2;
+        private int _ledSelectMode = (int)iLedMode.Pulse;
 
         private LEDModeProfile plusMode;
 
@@ -193,8 +193,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
         private void SendMessage()
         {
-            string test = iLedMode.Pulse.ToString();
-            _eaNua2LedPulse.GetEvent<MessageSentEvent>().Publish(test);
+            _eaNua2LedPulse.GetEvent<MessageSentEvent>().Publish(iLedMode.Pulse.ToString());
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)

@@ -13,7 +13,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         private LedProfile ledProfile = NuaiiLib.Properties.Settings.Default.LED_mode;
         private LedZone zoneMode = new LedZone();
         private int _selectZone = 0;
-        private int _ledSelectMode = 14;
+        private int _ledSelectMode = (int)iLedMode.RainbowWave;
 
         private LEDModeProfile rainbowWaveMode;
         private SolidColorBrush color1;
@@ -232,8 +232,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
         private void SendMessage()
         {
-            string test = iLedMode.RainbowWave.ToString();
-            _eaNua2LedRainbowWave.GetEvent<MessageSentEvent>().Publish(test);
+            _eaNua2LedRainbowWave.GetEvent<MessageSentEvent>().Publish(iLedMode.RainbowWave.ToString());
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)

@@ -13,7 +13,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         private LedProfile ledProfile = NuaiiLib.Properties.Settings.Default.LED_mode;
         private LedZone zoneMode = new LedZone();
         private int _selectZone = 0;
-        private int _ledSelectMode = 8;
+        private int _ledSelectMode = (int)iLedMode.Sonic;
 
         private LEDModeProfile sonicMode;
 
@@ -104,8 +104,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
         private void SendMessage()
         {
-            string test = iLedMode.Sonic.ToString();
-            _eaNua2LedSonic.GetEvent<MessageSentEvent>().Publish(test);
+            _eaNua2LedSonic.GetEvent<MessageSentEvent>().Publish(iLedMode.Sonic.ToString());
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)

@@ -13,7 +13,7 @@ namespace NuaiiLib.ViewModels.Led_mode
         private LedProfile ledProfile = NuaiiLib.Properties.Settings.Default.LED_mode;
         private LedZone zoneMode = new LedZone();
         private int _selectZone = 0;
-        private int _ledSelectMode = 17;
+        private int _ledSelectMode = (int)iLedMode.Star;
 
         private LEDModeProfile starMode;
         private SolidColorBrush color1;
@@ -92,8 +92,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
         private void SendMessage()
         {
-            string test = iLedMode.Star.ToString();
-            _eaNua2LedStar.GetEvent<MessageSentEvent>().Publish(test);
+            _eaNua2LedStar.GetEvent<MessageSentEvent>().Publish(iLedMode.Star.ToString());
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)

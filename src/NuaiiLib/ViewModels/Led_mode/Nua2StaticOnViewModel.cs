@@ -11,7 +11,7 @@ namespace NuaiiLib.ViewModels.Led_mode
     {
         LEDModeProfile staticOnMode;
         private LedProfile ledProfile = Properties.Settings.Default.LED_mode;
-        private int _ledSelectMode = 1;
+        private int _ledSelectMode = (int)iLedMode.On;
 
         private byte _brightness = byte.MaxValue;
         public SolidColorBrush StaticOnColor

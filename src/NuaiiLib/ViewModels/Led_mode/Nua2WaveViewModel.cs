@@ -11,7 +11,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 {
     public class Nua2WaveViewModel : BindableBase, INavigationAware
     {
-        private int _ledSelectMode = 15;
+        private int _ledSelectMode = (int)iLedMode.Wave;
         private int _selectZone;
         private byte brightness = byte.MaxValue;
 
