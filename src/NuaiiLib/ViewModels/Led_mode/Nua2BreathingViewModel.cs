@@ -126,7 +126,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             
             if (breathingMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -152,7 +152,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             breathingMode._zoneSel = _selectZone;
             color1 = new SolidColorBrush(

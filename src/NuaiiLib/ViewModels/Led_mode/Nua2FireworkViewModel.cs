@@ -113,7 +113,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             fireworkMode = zoneMode.Items[11];
             if (fireworkMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -146,7 +146,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             fireworkMode._zoneSel = _selectZone;
             color1 = new SolidColorBrush(

@@ -97,7 +97,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             
             if (lightingMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -119,7 +119,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             lightingMode._zoneSel = _selectZone;
             color1 = new SolidColorBrush(

@@ -129,7 +129,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             lightningWaveMode = zoneMode.Items[16];
             if (lightningWaveMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -153,7 +153,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             lightningWaveMode._zoneSel = _selectZone;
             color1 = new SolidColorBrush(

@@ -15,80 +15,80 @@ namespace NuaiiLib.ViewModels.Led_mode
         private int _selectZone = 0;
         private int _ledSelectMode = (int)iLedMode.Pulse;
 
-        private LEDModeProfile plusMode;
+        private LEDModeProfile pulseMode;
 
-        private SolidColorBrush plusColor1;
-        private SolidColorBrush plusColor2;
-        private SolidColorBrush plusColor3;
-        private SolidColorBrush plusColor4;
-        private SolidColorBrush plusColor5;
-        private SolidColorBrush plusColor6;
-        private SolidColorBrush plusColor7;
+        private SolidColorBrush pulseColor1;
+        private SolidColorBrush pulseColor2;
+        private SolidColorBrush pulseColor3;
+        private SolidColorBrush pulseColor4;
+        private SolidColorBrush pulseColor5;
+        private SolidColorBrush pulseColor6;
+        private SolidColorBrush pulseColor7;
 
         private byte brightness = 0xff;
         private ulong speed = 3000;
         private IEventAggregator _eaNua2LedPulse;
 
-        public SolidColorBrush PlusColor1
+        public SolidColorBrush PulseColor1
         {
-            get { return plusColor1; }
+            get { return pulseColor1; }
             set
             {
-                SetProperty(ref plusColor1, value);
+                SetProperty(ref pulseColor1, value);
                 ApplyRealtime();
             }
         }
-        public SolidColorBrush PlusColor2
+        public SolidColorBrush PulseColor2
         {
-            get { return plusColor2; }
+            get { return pulseColor2; }
             set
             {
-                SetProperty(ref plusColor2, value);
+                SetProperty(ref pulseColor2, value);
                 ApplyRealtime();
             }
         }
-        public SolidColorBrush PlusColor3
+        public SolidColorBrush PulseColor3
         {
-            get { return plusColor3; }
+            get { return pulseColor3; }
             set
             {
-                SetProperty(ref plusColor3, value);
+                SetProperty(ref pulseColor3, value);
                 ApplyRealtime();
             }
         }
-        public SolidColorBrush PlusColor4
+        public SolidColorBrush PulseColor4
         {
-            get { return plusColor4; }
+            get { return pulseColor4; }
             set
             {
-                SetProperty(ref plusColor4, value);
+                SetProperty(ref pulseColor4, value);
                 ApplyRealtime();
             }
         }
-        public SolidColorBrush PlusColor5
+        public SolidColorBrush PulseColor5
         {
-            get { return plusColor5; }
+            get { return pulseColor5; }
             set
             {
-                SetProperty(ref plusColor5, value);
+                SetProperty(ref pulseColor5, value);
                 ApplyRealtime();
             }
         }
-        public SolidColorBrush PlusColor6
+        public SolidColorBrush PulseColor6
         {
-            get { return plusColor6; }
+            get { return pulseColor6; }
             set
             {
-                SetProperty(ref plusColor6, value);
+                SetProperty(ref pulseColor6, value);
                 ApplyRealtime();
             }
         }
-        public SolidColorBrush PlusColor7
+        public SolidColorBrush PulseColor7
         {
-            get { return plusColor7; }
+            get { return pulseColor7; }
             set
             {
-                SetProperty(ref plusColor7, value);
+                SetProperty(ref pulseColor7, value);
                 ApplyRealtime();
             }
         }
@@ -118,64 +118,64 @@ namespace NuaiiLib.ViewModels.Led_mode
             _led.SpeedON = Speed;
             _led.SpeedOFF = Speed;
             _led.Brightness_A = Brightness;
-            _led.Color_A = plusColor1.Color;
+            _led.Color_A = pulseColor1.Color;
             _led.Brightness_B = Brightness;
-            _led.Color_B = plusColor2.Color;
+            _led.Color_B = pulseColor2.Color;
             _led.Brightness_C = Brightness;
-            _led.Color_C = plusColor3.Color;
+            _led.Color_C = pulseColor3.Color;
             _led.Brightness_D = Brightness;
-            _led.Color_D = plusColor4.Color;
+            _led.Color_D = pulseColor4.Color;
             _led.Brightness_E = Brightness;
-            _led.Color_E = plusColor5.Color;
+            _led.Color_E = pulseColor5.Color;
             _led.Brightness_F = Brightness;
-            _led.Color_F = plusColor6.Color;
+            _led.Color_F = pulseColor6.Color;
             _led.Brightness_G = Brightness;
-            _led.Color_G = plusColor7.Color;
+            _led.Color_G = pulseColor7.Color;
             _led.LEDSendCmd();
 
-            plusMode._speedOnTime = Speed;
-            plusMode._speedOffTime = Speed;
-            plusMode._brightnessA_34 = Brightness;
-            plusMode._colorA_R = PlusColor1.Color.R;
-            plusMode._colorA_G = PlusColor1.Color.G;
-            plusMode._colorA_B = PlusColor1.Color.B;
+            pulseMode._speedOnTime = Speed;
+            pulseMode._speedOffTime = Speed;
+            pulseMode._brightnessA_34 = Brightness;
+            pulseMode._colorA_R = PulseColor1.Color.R;
+            pulseMode._colorA_G = PulseColor1.Color.G;
+            pulseMode._colorA_B = PulseColor1.Color.B;
 
-            plusMode._brightnessB_40 = Brightness;
-            plusMode._colorB_R = PlusColor2.Color.R;
-            plusMode._colorB_G = PlusColor2.Color.G;
-            plusMode._colorB_B = PlusColor2.Color.B;
+            pulseMode._brightnessB_40 = Brightness;
+            pulseMode._colorB_R = PulseColor2.Color.R;
+            pulseMode._colorB_G = PulseColor2.Color.G;
+            pulseMode._colorB_B = PulseColor2.Color.B;
 
-            plusMode._brightnessC_46 = Brightness;
-            plusMode._colorC_R = PlusColor3.Color.R;
-            plusMode._colorC_G = PlusColor3.Color.G;
-            plusMode._colorC_B = PlusColor3.Color.B;
+            pulseMode._brightnessC_46 = Brightness;
+            pulseMode._colorC_R = PulseColor3.Color.R;
+            pulseMode._colorC_G = PulseColor3.Color.G;
+            pulseMode._colorC_B = PulseColor3.Color.B;
 
-            plusMode._brightnessD_52 = Brightness;
-            plusMode._colorD_R = PlusColor4.Color.R;
-            plusMode._colorD_G = PlusColor4.Color.G;
-            plusMode._colorD_B = PlusColor4.Color.B;
+            pulseMode._brightnessD_52 = Brightness;
+            pulseMode._colorD_R = PulseColor4.Color.R;
+            pulseMode._colorD_G = PulseColor4.Color.G;
+            pulseMode._colorD_B = PulseColor4.Color.B;
 
-            plusMode._brightnessE_58 = Brightness;
-            plusMode._colorE_R = PlusColor5.Color.R;
-            plusMode._colorE_G = PlusColor5.Color.G;
-            plusMode._colorE_B = PlusColor5.Color.B;
+            pulseMode._brightnessE_58 = Brightness;
+            pulseMode._colorE_R = PulseColor5.Color.R;
+            pulseMode._colorE_G = PulseColor5.Color.G;
+            pulseMode._colorE_B = PulseColor5.Color.B;
 
-            plusMode._brightnessF_64 = Brightness;
-            plusMode._colorF_R = PlusColor6.Color.R;
-            plusMode._colorF_G = PlusColor6.Color.G;
-            plusMode._colorF_B = PlusColor6.Color.B;
+            pulseMode._brightnessF_64 = Brightness;
+            pulseMode._colorF_R = PulseColor6.Color.R;
+            pulseMode._colorF_G = PulseColor6.Color.G;
+            pulseMode._colorF_B = PulseColor6.Color.B;
 
-            plusMode._brightnessG_70 = Brightness;
-            plusMode._colorG_R = PlusColor7.Color.R;
-            plusMode._colorG_G = PlusColor7.Color.G;
-            plusMode._colorG_B = PlusColor7.Color.B;
+            pulseMode._brightnessG_70 = Brightness;
+            pulseMode._colorG_R = PulseColor7.Color.R;
+            pulseMode._colorG_G = PulseColor7.Color.G;
+            pulseMode._colorG_B = PulseColor7.Color.B;
 
-            zoneMode.Items[2] = plusMode;
+            zoneMode.Items[2] = pulseMode;
             if (_selectZone == 0)
             {
                 ledProfile.Items[1] = zoneMode;
-                ledProfile.Items[2].Items[2] = plusMode;
-                ledProfile.Items[3].Items[2] = plusMode;
+                ledProfile.Items[2].Items[2] = pulseMode;
+                ledProfile.Items[3].Items[2] = pulseMode;
             }
             else
             {
@@ -220,57 +220,57 @@ namespace NuaiiLib.ViewModels.Led_mode
             if (_selectZone == 0)
             {
                 zoneMode = ledProfile.Items[1];
-                plusMode = ledProfile.Items[1].Items[2];
+                pulseMode = ledProfile.Items[1].Items[2];
             }
             else
             {
                 zoneMode = ledProfile.Items[_selectZone];
-                plusMode = ledProfile.Items[_selectZone].Items[2];
+                pulseMode = ledProfile.Items[_selectZone].Items[2];
             }
 
-            if (plusMode._zoneSel == -1)
+            if (pulseMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
-                plusColor1 = new SolidColorBrush(Color.FromRgb(plusMode._colorA_R, plusMode._colorA_G, plusMode._colorA_B));
-                plusColor2 = new SolidColorBrush(Color.FromRgb(plusMode._colorB_R, plusMode._colorB_G, plusMode._colorB_B));
-                plusColor3 = new SolidColorBrush(Color.FromRgb(plusMode._colorC_R, plusMode._colorC_G, plusMode._colorC_B));
-                plusColor4 = new SolidColorBrush(Color.FromRgb(plusMode._colorD_R, plusMode._colorD_G, plusMode._colorD_B));
-                plusColor5 = new SolidColorBrush(Color.FromRgb(plusMode._colorE_R, plusMode._colorE_G, plusMode._colorE_B));
-                plusColor6 = new SolidColorBrush(Color.FromRgb(plusMode._colorF_R, plusMode._colorF_G, plusMode._colorF_B));
-                plusColor7 = new SolidColorBrush(Color.FromRgb(plusMode._colorG_R, plusMode._colorG_G, plusMode._colorG_B));
-                brightness = plusMode._brightnessA_34;
-                speed = plusMode._speedOnTime;
+                pulseColor1 = new SolidColorBrush(Color.FromRgb(pulseMode._colorA_R, pulseMode._colorA_G, pulseMode._colorA_B));
+                pulseColor2 = new SolidColorBrush(Color.FromRgb(pulseMode._colorB_R, pulseMode._colorB_G, pulseMode._colorB_B));
+                pulseColor3 = new SolidColorBrush(Color.FromRgb(pulseMode._colorC_R, pulseMode._colorC_G, pulseMode._colorC_B));
+                pulseColor4 = new SolidColorBrush(Color.FromRgb(pulseMode._colorD_R, pulseMode._colorD_G, pulseMode._colorD_B));
+                pulseColor5 = new SolidColorBrush(Color.FromRgb(pulseMode._colorE_R, pulseMode._colorE_G, pulseMode._colorE_B));
+                pulseColor6 = new SolidColorBrush(Color.FromRgb(pulseMode._colorF_R, pulseMode._colorF_G, pulseMode._colorF_B));
+                pulseColor7 = new SolidColorBrush(Color.FromRgb(pulseMode._colorG_R, pulseMode._colorG_G, pulseMode._colorG_B));
+                brightness = pulseMode._brightnessA_34;
+                speed = pulseMode._speedOnTime;
             }
 
-            RaisePropertyChanged("PlusColor1");
-            RaisePropertyChanged("PlusColor2");
-            RaisePropertyChanged("PlusColor3");
-            RaisePropertyChanged("PlusColor4");
-            RaisePropertyChanged("PlusColor5");
-            RaisePropertyChanged("PlusColor6");
-            RaisePropertyChanged("PlusColor7");
+            RaisePropertyChanged("PulseColor1");
+            RaisePropertyChanged("PulseColor2");
+            RaisePropertyChanged("PulseColor3");
+            RaisePropertyChanged("PulseColor4");
+            RaisePropertyChanged("PulseColor5");
+            RaisePropertyChanged("PulseColor6");
+            RaisePropertyChanged("PulseColor7");
             RaisePropertyChanged("Brightness");
             RaisePropertyChanged("Speed");
 
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
-            plusMode._zoneSel = 0;
+            pulseMode._zoneSel = 0;
             speed = 1750;
             brightness = 0xcc;
 
-            plusColor1 = new SolidColorBrush(Color.FromRgb(0xff, 0xff, 0xff));
-            plusColor2 = new SolidColorBrush(Color.FromRgb(0xff, 0x00, 0x00));
-            plusColor3 = new SolidColorBrush(Color.FromRgb(0x00, 0xff, 0x00));
-            plusColor4 = new SolidColorBrush(Color.FromRgb(0x00, 0x00, 0xff));
-            plusColor5 = new SolidColorBrush(Color.FromRgb(0xff, 0xff, 0x00));
-            plusColor6 = new SolidColorBrush(Color.FromRgb(0x00, 0xff, 0xff));
-            plusColor7 = new SolidColorBrush(Color.FromRgb(0xff, 0x00, 0xff));
+            pulseColor1 = new SolidColorBrush(Color.FromRgb(0xff, 0xff, 0xff));
+            pulseColor2 = new SolidColorBrush(Color.FromRgb(0xff, 0x00, 0x00));
+            pulseColor3 = new SolidColorBrush(Color.FromRgb(0x00, 0xff, 0x00));
+            pulseColor4 = new SolidColorBrush(Color.FromRgb(0x00, 0x00, 0xff));
+            pulseColor5 = new SolidColorBrush(Color.FromRgb(0xff, 0xff, 0x00));
+            pulseColor6 = new SolidColorBrush(Color.FromRgb(0x00, 0xff, 0xff));
+            pulseColor7 = new SolidColorBrush(Color.FromRgb(0xff, 0x00, 0xff));
         }
     }
 }

@@ -271,7 +271,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
             if (rainbowWaveMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -289,7 +289,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
             if (result != null && (bool)result)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
 
             RaisePropertyChanged("Color1");
@@ -306,7 +306,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             rainbowWaveMode._zoneSel = _selectZone;
             speed = 1750;

@@ -127,7 +127,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
             if (sonicMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -145,7 +145,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             sonicMode._zoneSel = _selectZone;
             color1 = new SolidColorBrush(Color.FromRgb(0xff, 0xff, 0xff));

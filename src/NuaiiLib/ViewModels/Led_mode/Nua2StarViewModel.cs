@@ -128,7 +128,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
             if (starMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -142,7 +142,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             starMode._zoneSel = _selectZone;
             brightness = 0xcc;

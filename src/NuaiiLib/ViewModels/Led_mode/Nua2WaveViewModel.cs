@@ -129,7 +129,7 @@ namespace NuaiiLib.ViewModels.Led_mode
 
             if (waveMode._zoneSel == -1)
             {
-                CreateNewProFileDataPlue();
+                CreateNewProFileData();
             }
             else
             {
@@ -146,7 +146,7 @@ namespace NuaiiLib.ViewModels.Led_mode
             ApplyRealtime();
         }
 
-        private void CreateNewProFileDataPlue()
+        private void CreateNewProFileData()
         {
             waveMode._zoneSel = _selectZone;
             color1 = new SolidColorBrush(Color.FromRgb(255, 255, 255));
