@@ -42,7 +42,8 @@ namespace NUAPro.Tests
 
             _events.GetEvent<MessageSentEvent>().Publish("ASIODSD");
             Assert.False(main.IsSelectAudioDevicePage);
-            Assert.Equal("MainRegion/Nua2Device", _regions.Requests[0]);
+            Assert.False(main.IsSelectAudioDevicePage);
+            Assert.Equal(new[] { "MainRegion/Nua2Device" }, _regions.Requests);
 
             _events.GetEvent<MessageSentEvent>().Publish("ASIODSDDISABLE");
             Assert.True(main.IsSelectAudioDevicePage);

@@ -95,6 +95,7 @@ namespace NuaiiLib.Models
                         System.Threading.Thread.Sleep(2500);
                     }
                 }
+                mp.Close();
                 this.TestAudioSpeaker = false;
             });
         }

@@ -1100,7 +1100,7 @@ namespace NuaiiLib.Models
 
                                     _lineinMMDevice.AudioEndpointVolume.OnVolumeNotification += new AudioEndpointVolumeNotificationDelegate(Linein_OnVolumeNotification);
 
-                                    _lineinMasterVolume = _lineinMMDevice.AudioEndpointVolume.MasterVolumeLevelScalar;
+                                    _lineinMasterVolume = (uint)(_lineinMMDevice.AudioEndpointVolume.MasterVolumeLevelScalar * 100);
                                     _lineinVolumeL = (uint)((_lineinMMDevice.AudioEndpointVolume.Channels[0].VolumeLevelScalar + 0.005) * 100);
                                     _lineinVolumeR = (uint)((_lineinMMDevice.AudioEndpointVolume.Channels[1].VolumeLevelScalar + 0.005) * 100);
                                     isLineinMute = _lineinMMDevice.AudioEndpointVolume.Mute;

@@ -75,17 +75,6 @@ namespace NuaiiLib.ViewModels
         {
             get
             {
-                if (!_isSelectAudioDevicePage)
-                {
-                    // Navigate to Device page.
-                    if (IsNahimicSDKReady)
-                    {
-                        _regionManager.RequestNavigate("MainRegion", "Nua2Device");
-                    }
-
-                    bSelectAudioDevicePage = true;
-                }
-
                 if (!IsNahimicSDKReady)
                 {
                     _isSelectAudioDevicePage = false;
@@ -95,7 +84,16 @@ namespace NuaiiLib.ViewModels
             }
             set
             {
-                SetProperty(ref _isSelectAudioDevicePage, value);
+                if (SetProperty(ref _isSelectAudioDevicePage, value) && !_isSelectAudioDevicePage)
+                {
+                    // Navigate to Device page.
+                    if (IsNahimicSDKReady)
+                    {
+                        _regionManager.RequestNavigate("MainRegion", "Nua2Device");
+                    }
+
+                    bSelectAudioDevicePage = true;
+                }
             }
         }
 
