@@ -51,6 +51,7 @@ namespace Nua2FW
         {
             string _currPath = Directory.GetCurrentDirectory();
             string _subPath = _currPath + "\\Firmware";
+            string _flashError = null;
             try
             {
                 Directory.SetCurrentDirectory(_subPath);
@@ -58,12 +59,18 @@ namespace Nua2FW
             catch (DirectoryNotFoundException error)
             {
                 Console.WriteLine("The specified directory does not exist. {0}", error);
+                _flashError = error.Message;
             }
 
             _timer.Start();
 
             await Task.Run(() =>
             {
+                if (_flashError != null)
+                {
+                    return;
+                }
+
                 ProcessStartInfo proc = new ProcessStartInfo();
                 proc.CreateNoWindow = true;
                 proc.UseShellExecute = false;
@@ -78,9 +85,9 @@ namespace Nua2FW
                         Thread.Sleep(1500);
                     }
                 }
-                catch
+                catch (Exception error)
                 {
-
+                    _flashError = error.Message;
                 }
             });
 
@@ -92,6 +99,11 @@ namespace Nua2FW
             catch (DirectoryNotFoundException error)
             {
                 Console.WriteLine("The specified directory does not exist. {0}", error);
+            }
+
+            if (_flashError != null)
+            {
+                MessageBox.Show("The NU audio card firmware was not updated. " + _flashError, "NU Audio 7.1");
             }
 
             ShellExecute(IntPtr.Zero, new StringBuilder("Open"), new StringBuilder("NUAPro.exe")
